@@ -1,0 +1,67 @@
+using FyberPlugin.MiniJSON;
+
+namespace FyberPlugin
+{
+    /// <summary>
+    /// Values follow declaration order, so add new members only at the end to keep existing
+    /// numbers.
+    /// </summary>
+    public enum UserConnection
+    {
+        wifi,
+        three_g
+    }
+
+    public enum UserEducation
+    {
+        other,
+        none,
+        high_school,
+        in_college,
+        some_college,
+        associates,
+        bachelors,
+        masters,
+        doctorate
+    }
+
+    public enum UserEthnicity
+    {
+        asian,
+        black,
+        hispanic,
+        indian,
+        middle_eastern,
+        native_american,
+        pacific_islander,
+        white,
+        other
+    }
+
+    /// <summary>
+    /// Distinct from Analytics.UserGender: different namespace, different members, no None value.
+    /// </summary>
+    public enum UserGender
+    {
+        male,
+        female,
+        other
+    }
+
+    public enum UserMaritalStatus
+    {
+        single,
+        relationship,
+        married,
+        divorced,
+        engaged
+    }
+
+    public enum UserSexualOrientation
+    {
+        straight,
+        bisexual,
+        gay,
+        unknown
+    }
+}
