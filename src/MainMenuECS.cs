@@ -93,14 +93,14 @@ public class MainMenuECS : MonoBehaviour {
 
     void UpdateShop()
     {  
-        // At index 0 the next button is left in its previous state.
+        // Both buttons are set on every update: previous hides at the first vehicle, next at the last.
         if (CurrentVehicle == 0) ButtonPreviousVehicle.SetActive(false);
         else
         {
             ButtonPreviousVehicle.SetActive(true);
-            if (CurrentVehicle == Vehicles.Length - 1) ButtonNextVehicle.SetActive(false);
-            else ButtonNextVehicle.SetActive(true);
         }
+        if (CurrentVehicle == Vehicles.Length - 1) ButtonNextVehicle.SetActive(false);
+        else ButtonNextVehicle.SetActive(true);
 
 
         for (int i=0; i<Vehicles.Length; i++)

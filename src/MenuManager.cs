@@ -264,6 +264,8 @@ public class MenuManager : MonoBehaviour
     #region BUTTONS
     public void BTN_TryToBuyUpgrade(int id)
     {
+        // The garage changes the saved money too, so it is read again before it is compared.
+        UpdateMoney(0);
         int currentVal = PlayerPrefs.GetInt("upgradeid=" + id, 0);
         LANRIDORFlurry.Instance.pSetEventKeyVal("Tap buy upgrade", id.ToString());
 
@@ -281,7 +283,13 @@ public class MenuManager : MonoBehaviour
 
     public void BTN_TryToBuyBridge(int id)
     {
-        // This only opens owned bridges; buying is not done here.
+        // An unowned bridge is bought when the money covers its cost; an owned one is then opened.
+        UpdateMoney(0);
+        if (!PlayerPrefs.HasKey("BridgeBoughtid=" + id) && money >= BridgeCosts[id])
+        {
+            UpdateMoney(-BridgeCosts[id]);
+            PlayerPrefs.SetInt("BridgeBoughtid=" + id, 1);
+        }
         if (PlayerPrefs.HasKey("BridgeBoughtid=" + id))
         {
             PlayerPrefs.SetInt("BridgeIndex", id);
@@ -323,6 +331,7 @@ public class MenuManager : MonoBehaviour
 
     public void BTN_BuyColor(int index)
     {
+        UpdateMoney(0);
         if (money >= ColorCost)
         {   
             GBNHZshow.Instance.Show("buyitem");
