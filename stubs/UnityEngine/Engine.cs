@@ -59,7 +59,7 @@ namespace UnityEngine
 
         internal static List<T> Active<T>() where T : Behaviour
         {
-            return Scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().Where(b => b.enabled).ToList();
+            return Object.FindObjectsOfType<T>().Where(b => b.enabled).ToList();
         }
 
         /// <summary>Calls a message method by name, private ones too; an exception is logged, as Unity does.</summary>
