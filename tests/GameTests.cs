@@ -295,24 +295,26 @@ public class GameTests
         Assert.Contains("Analytics: Player win 0 0", log.ToString());
     }
 
+    // Drives to the target after that many real seconds at 50 times speed.
+    static void DriveAfter(string seconds)
+    {
+        Run("GameManager.SetTimeScale 50");
+        Run("wait " + seconds);
+        Run("move Truck 30 51 -10");
+    }
+
     [Fact]
     public void Win_MedalByTimeKeepsTheBetter()
     {
         Level(0, 0);
-        Run("GameManager.SetTimeScale 50");
-        Run("wait 2");
-        Run("move Truck 30 51 -10");
+        DriveAfter("2");
         Assert.True(Shown("WinMedal2"));
         Run("GameManager.BTN_Restart");
-        Run("GameManager.SetTimeScale 50");
-        Run("wait 3");
-        Run("move Truck 30 51 -10");
+        DriveAfter("3");
         Assert.Equal(2, PlayerPrefs.GetInt("Medal_Bridgeid=0Missionid=0"));
         PlayerPrefs.SetInt("Medal_Bridgeid=0Missionid=0", 0);
         Run("GameManager.BTN_Restart");
-        Run("GameManager.SetTimeScale 50");
-        Run("wait 3");
-        Run("move Truck 30 51 -10");
+        DriveAfter("3");
         Assert.True(Shown("WinMedal1"));
     }
 
