@@ -1,4 +1,4 @@
-// The jobs of ../shared/jobs.md, played through the example's scenes as a player would.
+// The game, menu and level, played through the example's scenes as a player would.
 using System;
 using System.IO;
 using UnityEngine;
@@ -42,7 +42,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J1_MenuStart()
+    public void MenuStart()
     {
         Assert.Equal(1, PlayerPrefs.GetInt("BridgeBoughtid=0"));
         Assert.False(Shown("LoadingWindow"));
@@ -57,7 +57,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J2_BackToTheShop()
+    public void BackToTheShop()
     {
         Level(0, 0);
         Run("GameManager.BTN_NextLevel");
@@ -68,7 +68,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J3_Upgrades()
+    public void Upgrades()
     {
         Run("key P");
         Run("MenuManager.BTN_TryToBuyUpgrade 0");
@@ -95,7 +95,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J4_MenuColours()
+    public void MenuColours()
     {
         Run("MenuManager.BTN_BuyColor 5");
         Assert.False(PlayerPrefs.HasKey("ColorBought_id=5"));
@@ -114,7 +114,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J5_BridgeMap()
+    public void BridgeMap()
     {
         Run("MenuManager.BTN_TryToBuyBridge 0");
         Assert.True(Shown("LevelPanel0"));
@@ -140,7 +140,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J6_BridgeMedals()
+    public void BridgeMedals()
     {
         for (int m = 0; m < 3; m++) PlayerPrefs.SetInt("Medal_Bridgeid=0Missionid=" + m, m == 1 ? 2 : 3);
         PlayerPrefs.SetInt("Medal_Bridgeid=1Missionid=0", 3);
@@ -151,7 +151,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J7_LevelSelect()
+    public void LevelSelect()
     {
         PlayerPrefs.SetInt("Medal_Bridgeid=0Missionid=0", 2);
         Run("MenuManager.BTN_TryToBuyBridge 0");
@@ -165,7 +165,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J8_AdReward()
+    public void AdReward()
     {
         PlayerPrefs.SetInt("money", 100);
         Run("MenuManager.GiveStandartReward");
@@ -174,7 +174,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J9_Garage()
+    public void Garage()
     {
         Assert.Equal(1, PlayerPrefs.GetInt("colorbought_vehicle_id=1_color_id=0"));
         Run("MainMenuECS.BTN_ChangeVehicle 1");
@@ -210,7 +210,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_MissionSetUp()
+    public void MissionSetUp()
     {
         PlayerPrefs.SetInt("Medal_Bridgeid=1Missionid=2", 1);
         Level(0, 0);
@@ -242,7 +242,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J11_LevelClock()
+    public void LevelClock()
     {
         Level(0, 0, 300);
         Assert.Equal("300", Text("MoneyText"));
@@ -257,7 +257,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J12_Construction()
+    public void Construction()
     {
         Level(0, 1);
         Run("move Bridge0Piece0(Clone) 20 51 60");
@@ -271,7 +271,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J13_Driving()
+    public void Driving()
     {
         Level(0, 0);
         Near(new Vector3(1, 0, 0), Forward("PointerArrow"));
@@ -281,7 +281,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J14_Win()
+    public void Win()
     {
         Level(0, 0, 50);
         Run("GameManager.SetTimeScale 1");
@@ -333,7 +333,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J15_LevelButtons()
+    public void LevelButtons()
     {
         Level(0, 0);
         Run("GameManager.BTN_Restart");
@@ -345,7 +345,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J16_Traffic()
+    public void Traffic()
     {
         Level(0, 0);
         Run("GameManager.SetTimeScale 1");
@@ -385,7 +385,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J17_CraneAndCameraAids()
+    public void CraneAndCameraAids()
     {
         Level(0, 1);
         Assert.Equal(5, Find("Rope").transform.localScale.z);
@@ -404,7 +404,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J18_RespawnFromUnderwater()
+    public void RespawnFromUnderwater()
     {
         Level(0, 0);
         Run("move Truck 35 40 5");
@@ -412,7 +412,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J19_MusicAndSpawns()
+    public void MusicAndSpawns()
     {
         Level(0, 0);
         Assert.NotEqual(Shown("Music0"), Shown("Music1"));
