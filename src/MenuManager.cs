@@ -303,10 +303,10 @@ public class MenuManager : MonoBehaviour
     public void BTN_ToTheLevelSelect()
     {
         // The saved bridge index picks which level panel to open.
-        int color = PlayerPrefs.GetInt("BridgeIndex", 0);
+        int bridgeIndex = PlayerPrefs.GetInt("BridgeIndex", 0);
 
         MoneyPanel.SetActive(false);
-        LevelPanels[color].SetActive(true);
+        LevelPanels[bridgeIndex].SetActive(true);
     }
 
     public void BTN_SelectLevel(int id)
