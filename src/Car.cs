@@ -31,7 +31,7 @@ public class Car : MonoBehaviour
     /// Arrival radii per bot type, indexed Civil=0, Criminal=1, Police=2; a larger radius makes the
     /// bot pick its next waypoint earlier.
     /// </summary>
-    private float[] RDLs = new float[3] { 4, 8, 6 };
+    private float[] RemainingDistanceLimits = new float[3] { 4, 8, 6 };
     //police things
     public bool cop;
     public AudioSource migalka_sound;
@@ -77,19 +77,19 @@ public class Car : MonoBehaviour
 
         if (botType == BotType.Civil)
         {
-            RemainingDistanceLimit = RDLs[0];
+            RemainingDistanceLimit = RemainingDistanceLimits[0];
             agent.acceleration = 40;
         }
         else if (botType == BotType.Criminal)
         {
-            RemainingDistanceLimit = RDLs[1];
+            RemainingDistanceLimit = RemainingDistanceLimits[1];
             agent.acceleration = 80;
             agent.angularSpeed = 200;
             agent.speed = 20;
         }
         else if (botType == BotType.Police)
         {
-            RemainingDistanceLimit = RDLs[2];
+            RemainingDistanceLimit = RemainingDistanceLimits[2];
             agent.acceleration = 100;
             agent.angularSpeed = 180;
             agent.speed = 14;
