@@ -60,7 +60,7 @@ public class GameManager : MonoBehaviour
         MissionManager.Instance.LastMission = false;
         // Win runs again after the 8 s camera flight; LastMission is cleared first so that second
         // call grants rewards instead of looping.
-        Invoke("Win", (8f));
+        Invoke("Win", 8f);
     }
 
     public void GiveRewardForPiecePlaced()

@@ -132,7 +132,7 @@ public class MenuManager : MonoBehaviour
         {
             int currentValue = PlayerPrefs.GetInt("upgradeid=" + i, 0);
             // Example: 3 upgrades bought gives a bar 3/8 = 0.375 full.
-            Bars[i].fillAmount = (((float)currentValue / BarsTotal));
+            Bars[i].fillAmount = (float)currentValue / BarsTotal;
 
             // At the maximum level the buy button and cost icon are hidden, keeping the
             // UpgradeCosts lookup in range.
