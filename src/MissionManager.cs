@@ -112,10 +112,10 @@ public class MissionManager : MonoBehaviour {
 		}
 	}
 	//121 saniyeyi  2:01 e çevirir
-	string intTimeToText(float inp){
+	string intTimeToText(float seconds){
 		// The cast truncates first, so 125.9 seconds becomes 2:05.
-		int sureSn = (int) inp % 60; 
-		int sureDk =  (int) inp / 60; 
+		int sureSn = (int) seconds % 60; 
+		int sureDk =  (int) seconds / 60; 
 		if(sureSn > 9){
 			return sureDk + ":" + sureSn; 
 		} else {
